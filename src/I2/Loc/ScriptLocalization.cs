@@ -1,0 +1,15 @@
+namespace I2.Loc
+{
+	public static class ScriptLocalization
+	{
+		/// <summary>
+		/// Shorthand overloads pass no right-to-left fix and zero as the maximum line length.
+		/// </summary>
+		public static string Get (string Term) { return Get( Term, false, 0); }
+		public static string Get (string Term, bool FixForRTL) { return Get( Term, FixForRTL, 0); }
+		public static string Get(string Term, bool FixForRTL, int maxLineLengthForRTL)
+		{
+            return LocalizationManager.GetTermTranslation(Term, FixForRTL, maxLineLengthForRTL);
+		}
+    }
+}
