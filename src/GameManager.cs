@@ -291,6 +291,11 @@ public class GameManager : MonoBehaviour
         {
             HeroSetting(i);
         }
+        // Skill buttons likewise: every unlocked skill up to skillUnlockState is activated.
+        for (int i = 1; i <= charaDB.skillUnlockState; i++)
+        {
+            SkillSetting(i);
+        }
 
         InitializeGM();
         onGoing = true;
@@ -361,6 +366,7 @@ public class GameManager : MonoBehaviour
         Debug.Log(cost + "   " + cost2 + "   " + costgap);
         Debug.Log(Math.Floor(cost) + "   " + Math.Floor(cost2) + "   " + Math.Floor(costgap));
         Debug.Log(FormatNumberDouble(Math.Floor(cost)) + "   " + FormatNumberDouble(Math.Floor(cost2)) + "   " + FormatNumberDouble(Math.Floor(costgap)));
+        CheckAutoSummonTimer();
     }
     /// <summary>
     /// Cost curve 10 x 1.05^(level-1) + (level-1) x 10. Level 1 gives 10, and level 2 gives 10.5 +
@@ -462,7 +468,7 @@ public class GameManager : MonoBehaviour
     {
         if (onGoing)
         {
-            if (summoning)
+            if (summoning || autoSummonFlag)
             {
                 // During a speed spell the cast interval is fixed at 0.2 seconds here, whatever
                 // requiredCastTime holds.
@@ -488,6 +494,17 @@ public class GameManager : MonoBehaviour
                         MasterAudio.PlaySound("Mystical_EnergyGlow3");
                     }
                 }                    
+            }
+            // The timed auto summon counts down while it summons, and ends when its time runs out.
+            if (autoSummonFlag)
+            {
+                autoSummonTimer -= Time.deltaTime;
+                uiManager.DisplayAutoSummonTimerText(autoSummonTimer);
+                SaveAutoSummonTimer();
+                if (autoSummonTimer <= 0f)
+                {
+                    EndAutoSummon();
+                }
             }
             if (regenerationFlag)
             {
@@ -659,6 +676,10 @@ public class GameManager : MonoBehaviour
         
         string uniqueName = monsterStatus.uniqueName;
         monsterList.Add(new BattleMonster(uniqueName, characterObj, monsterStatus));
+        if (type == 1)
+        {
+            goblinList.Add(uniqueName);
+        }
         
         if (nightFlag)
         {
@@ -765,6 +786,8 @@ public class GameManager : MonoBehaviour
             // Attack boost adds 20%. For example, 50 becomes 60.
             attackValue = (atk * 120) / 100;
         }
+        // A curse multiplies the damage by curseValue percent, 100 while the target is not cursed.
+        attackValue = attackValue * enemyList[0].enemyBevaviour.curseValue / 100;
         float critChance = UnityEngine.Random.Range(0, 100);
         if (critBoostFlag)
         {
@@ -972,12 +995,16 @@ public class GameManager : MonoBehaviour
     {
         bool done = false;
         // This loop walks from the newest monster backwards to the first monster without the
-        // enchant flag. An empty monsterList throws on the first access.
+        // enchant flag, flags it and adds the value to its enchantedATK. An empty monsterList
+        // throws on the first access.
         int i = monsterList.Count - 1;
         while (!done)
         {
             if(!monsterList[i].monsStatus.isEnchant)
             {
+                monsterList[i].isEnchant = true;
+                monsterList[i].monsStatus.isEnchant = true;
+                monsterList[i].monsStatus.enchantedATK += value;
                 break;
             }
             else
@@ -998,6 +1025,9 @@ public class GameManager : MonoBehaviour
         {
             if (!monsterList[j].monsStatus.isWarCried)
             {
+                monsterList[j].isWarCry = true;
+                monsterList[j].monsStatus.isWarCried = true;
+                monsterList[j].monsStatus.enchantedATK += value;
                 break;
             }
             else
@@ -1596,6 +1626,7 @@ public class GameManager : MonoBehaviour
     {
         summonerAnimator.SetBool("AutoSummon", false);
         uiManager.AutoSummonCircleOff();
+        autoSummonFlag = false;
         autoSummonTimer = 0f;
         SaveAutoSummonTimer();
         magicCircleRenderer.DOFade(0f, circleAppearSpeed).OnComplete(ResetStageCircleColor);
@@ -1782,6 +1813,10 @@ public class GameManager : MonoBehaviour
         {
             heroObj[heroid].GetComponent<SpriteRenderer>().DOColor(characterNightColor, 0);
         }
+    }
+    public void SkillSetting(int skillid)
+    {
+        skillObj[skillid].SetActive(true);
     }
     public void HeroStatusSetting(int heroid)
     {

@@ -163,6 +163,10 @@ public class MonsterStatus : MonoBehaviour {
         atk = gameManager.charaDB.monsterdatabase[charaID].charaATK;
         critRate = 3 + gameManager.charaDB.boostCritChance;
         damageDelay = gameManager.charaDB.monsterdatabase[charaID].charaATKDelay;
+        skill1LV = gameManager.charaDB.charadatabase[charaID].charaSkill1LV;
+        skill1Value = gameManager.charaDB.charadatabase[charaID].charaSkill1Value;
+        skill2LV = gameManager.charaDB.charadatabase[charaID].charaSkill2LV;
+        skill2Value = gameManager.charaDB.charadatabase[charaID].charaSkill2Value;
         isEnchant = false;
         isWarCried = false;
         isDisappearing = false;
@@ -180,9 +184,8 @@ public class MonsterStatus : MonoBehaviour {
     {
         isDisappearing = true;
         MasterAudio.PlaySound("Menu_Backup02");
-        // Always removes the first entry, so monsters must disappear in the order they were added
-        // to monsterList.
-        gameManager.monsterList.RemoveAt(0);
+        // Removes its own entry, so monsters may disappear in any order.
+        gameManager.monsterList.RemoveAll(m => m.monsStatus == this);
         // Frees the slot for the next summon before the object is destroyed.
         gameManager.monsterPosList[positionID].isActive = false;
         transform.DOScaleY(1.5f, 0.5f);
