@@ -88,8 +88,14 @@ public static partial class Scenes
             UnityAction start = skillStarts[i];
             skills[i] = Btn(skillNames[i], canvas, () => { controller.ButtonPushed(); start(); }).gameObject;
             controller = skills[i].AddComponent<SkillController>();
-            // pushedImage, coolDownMask, durationMask, blinkMask and buttonCover.
-            Fill(controller, skills[i].transform);
+            // The cover lies over the button until the skill is ready; the gauges take no taps.
+            Set(controller, "buttonCover", Mask(skills[i].GetComponent<Image>()));
+            foreach (var gauge in new[] { "pushedImage", "coolDownMask", "durationMask", "blinkMask" })
+            {
+                var image = Obj<Image>(gauge, skills[i].transform);
+                image.raycastTarget = false;
+                Set(controller, gauge, image);
+            }
             skills[i].SetActive(false);
         }
         Set(gm, "skillObj", skills);
@@ -253,9 +259,9 @@ public static partial class Scenes
             Btn("GameOverRetryButton", panel, ui.GameOverRetryButton);
             Btn("GameOverQuitButton", panel, ui.GameOverQuitButton);
         }
-        Btn("ContinueButtonGold", cont, ui.ContinueButtonGold);
-        Btn("ContinueButtonVideo", cont, ui.ContinueButtonVideo);
-        Fill(ui, cont, "continueVideoMask", "continueGoldMask", "continueGoldText");
+        Set(ui, "continueGoldMask", Mask(Btn("ContinueButtonGold", cont, ui.ContinueButtonGold)));
+        Set(ui, "continueVideoMask", Mask(Btn("ContinueButtonVideo", cont, ui.ContinueButtonVideo)));
+        Fill(ui, cont, "continueGoldText");
         Set(ui, "gameoverPanel", gameover.gameObject);
         Set(ui, "restartPanel", restart.gameObject);
         Set(ui, "continuePanel", cont.gameObject);
@@ -283,11 +289,10 @@ public static partial class Scenes
 
         var shop = Panel("shopPanel", canvas);
         Btn("ShopPanelClose", shop, ui.ShopPanelClose);
-        Btn("ShopRefreshButton", shop, ui.ShopRefreshButton);
-        Btn("ShopExchangeButton", shop, ui.ShopExchangeButton);
+        Set(ui, "shopGemMask2", new[] { Mask(Btn("ShopRefreshButton", shop, ui.ShopRefreshButton)), Mask(Btn("ShopExchangeButton", shop, ui.ShopExchangeButton)) });
         Btn("ShopVideoGoldButton", shop, ui.ShopVideoGoldButton);
         Btn("ShopVideoGemButton", shop, ui.ShopVideoGemButton);
-        Fill(ui, shop, "exchangeGoldText", "shopRewardMask", "shopGemMask2");
+        Fill(ui, shop, "exchangeGoldText", "shopRewardMask");
         Set(ui, "shopPanel", shop.gameObject);
 
         var reincarnation = Panel("reincarnationPanel", canvas);
@@ -298,17 +303,17 @@ public static partial class Scenes
 
         // The merchant's video presents.
         var presentGold = Panel("presentPanelGold", canvas);
-        Btn("PresentGoldAccepted", presentGold, merchant.PresentGoldAccepted);
+        var goldMask = Mask(Btn("PresentGoldAccepted", presentGold, merchant.PresentGoldAccepted));
         Btn("PresentGoldCanseled", presentGold, merchant.PresentGoldCanseled);
         Btn("PresentPanelGoldClose", presentGold, ui.PresentPanelGoldClose);
         Fill(ui, presentGold, "presentGoldText");
         Set(ui, "presentPanelGold", presentGold.gameObject);
         var presentGem = Panel("presentPanelGem", canvas);
-        Btn("PresentGemAccepted", presentGem, merchant.PresentGemAccepted);
+        var gemMask = Mask(Btn("PresentGemAccepted", presentGem, merchant.PresentGemAccepted));
         Btn("PresentGemCanseled", presentGem, merchant.PresentGemCanseled);
         Btn("PresentPanelGemClose", presentGem, ui.PresentPanelGemClose);
         Set(ui, "presentPanelGem", presentGem.gameObject);
-        Set(ui, "presentRewardMask", new[] { Obj("presentRewardMask0", presentGold), Obj("presentRewardMask1", presentGem) });
+        Set(ui, "presentRewardMask", new[] { goldMask, gemMask });
 
         var bossHP = Panel("bossHPPanel", canvas);
         Fill(ui, bossHP, "bossHPbar", "bossHPText");
@@ -345,39 +350,42 @@ public static partial class Scenes
         ui.upgradeDisplayMark = Obj("upgradeDisplayMark", upgrade);
 
         var summoner = Obj("upgradePanelSummoner", upgrade).transform;
-        Btn("UpgradeSummonerHP", summoner, charaDB.UpgradeSummonerHP);
-        Btn("ReincarnationButton", summoner, ui.ReincarnationButton);
-        Fill(ui, summoner, "ugSummonerLVtext", "ugSummonerHPtext", "ugSummonerHPGoldtext", "upgradeSummonerHPMask",
-            "upgradeSummonerMPMask", "upgradeSkillMask", "upgradeSkillLVText", "upgradeSkillGoldText",
-            "upgradeSkillUnkockMask", "upgradeSkillUnlockGold", "reincarnationMask", "reincarnationLockMask");
         var grimoire = Obj("upgradePanelGrimoire", upgrade).transform;
-        Btn("UpgradeGrimoire", grimoire, charaDB.UpgradeGrimoire);
-        Fill(ui, grimoire, "grimUpgradeText", "upgradeMonsterATKMask", "upgradeMonsterUnlockMask",
-            "upgradeMonsterUnlockGold", "upgradeGrimoireATKMask");
         var hero = Obj("upgradePanelHero", upgrade).transform;
-        Fill(ui, hero, "upgradeSpellLVText", "upgradeSpellValueText", "upgradeSpellGoldText", "upgradeSpellMask",
-            "upgradeSpellUnlock", "upgradeHeroUnlockGold");
         var boost = Obj("upgradePanelBoost", upgrade).transform;
-        for (int row = 1; row <= 9; row++)
-        {
-            Fill(ui, boost, "upgradeBoost" + row + "UnlockMask");
-        }
+        Set(ui, "upgradeSummonerHPMask", Mask(Btn("UpgradeSummonerHP", summoner, charaDB.UpgradeSummonerHP)));
+        Set(ui, "reincarnationMask", Mask(Btn("ReincarnationButton", summoner, ui.ReincarnationButton)));
+        Set(ui, "upgradeGrimoireATKMask", Mask(Btn("UpgradeGrimoire", grimoire, charaDB.UpgradeGrimoire)));
+        // Each purchase button's mask lies over it: what gold does not allow takes no tap.
+        var masks = new GameObject[6][] { new GameObject[6], new GameObject[6], new GameObject[6], new GameObject[6], new GameObject[13], new GameObject[13] };
         for (int i = 1; i <= 13; i++)
         {
             int id = i;
             if (id <= 6)
             {
-                Btn("UnlockSkill" + id, summoner, () => charaDB.UnlockSkill(id));
-                Btn("UpgradeSkill" + id, summoner, () => charaDB.UpgradeSkill(id));
-                Btn("UnlockHero" + id, hero, () => charaDB.UnlockHero(id));
-                Btn("UpgradeHero" + id, hero, () => charaDB.UpgradeHero(id));
+                masks[0][id - 1] = Mask(Btn("UnlockSkill" + id, summoner, () => charaDB.UnlockSkill(id)));
+                masks[1][id - 1] = Mask(Btn("UpgradeSkill" + id, summoner, () => charaDB.UpgradeSkill(id)));
+                masks[2][id - 1] = Mask(Btn("UnlockHero" + id, hero, () => charaDB.UnlockHero(id)));
+                masks[3][id - 1] = Mask(Btn("UpgradeHero" + id, hero, () => charaDB.UpgradeHero(id)));
                 Btn("UnlockBoost" + id, boost, () => charaDB.UnlockBoost(id));
             }
-            if (id >= 2)
-            {
-                Btn("UnlockMonster" + id, grimoire, () => charaDB.UnlockMonster(id));
-            }
-            Btn("UpgradeMonster" + id, grimoire, () => charaDB.UpgradeMonster(id));
+            // Monster 1, the goblin, is never locked: its unlock mask is a plain object.
+            masks[4][id - 1] = id >= 2 ? Mask(Btn("UnlockMonster" + id, grimoire, () => charaDB.UnlockMonster(id))) : Obj("upgradeMonsterUnlockMask0", grimoire);
+            masks[5][id - 1] = Mask(Btn("UpgradeMonster" + id, grimoire, () => charaDB.UpgradeMonster(id)));
+        }
+        Set(ui, "upgradeSkillUnkockMask", masks[0]);
+        Set(ui, "upgradeSkillMask", masks[1]);
+        Set(ui, "upgradeSpellUnlock", masks[2]);
+        Set(ui, "upgradeSpellMask", masks[3]);
+        Set(ui, "upgradeMonsterUnlockMask", masks[4]);
+        Set(ui, "upgradeMonsterATKMask", masks[5]);
+        Fill(ui, summoner, "ugSummonerLVtext", "ugSummonerHPtext", "ugSummonerHPGoldtext", "upgradeSummonerMPMask",
+            "upgradeSkillLVText", "upgradeSkillGoldText", "upgradeSkillUnlockGold", "reincarnationLockMask");
+        Fill(ui, grimoire, "grimUpgradeText", "upgradeMonsterUnlockGold");
+        Fill(ui, hero, "upgradeSpellLVText", "upgradeSpellValueText", "upgradeSpellGoldText", "upgradeHeroUnlockGold");
+        for (int row = 1; row <= 9; row++)
+        {
+            Fill(ui, boost, "upgradeBoost" + row + "UnlockMask");
         }
         Set(ui, "upgradePanelSummoner", summoner.gameObject);
         Set(ui, "upgradePanelGrimoire", grimoire.gameObject);

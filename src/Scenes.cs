@@ -56,6 +56,12 @@ public static partial class Scenes
         return image;
     }
 
+    // A mask (or cover) over a button, named after it: while active it takes the button's taps.
+    static GameObject Mask(Image button)
+    {
+        return Obj<Image>(button.name + "Mask", button.transform).gameObject;
+    }
+
     // A held control: pointer down and pointer up call their handlers.
     static GameObject Hold(string name, Transform parent, UnityAction down, UnityAction up)
     {

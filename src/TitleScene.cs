@@ -23,11 +23,9 @@ public static partial class Scenes
         startText.gameObject.AddComponent<Localize>().Term = "TapToStart";
         Set(tm, "startText", startText);
         var languageText = Obj<Text>("languageText", languageButton.transform);
+        languageText.raycastTarget = false;
         languageText.gameObject.AddComponent<Localize>().Term = "Language";
         Set(tm, "languageText", languageText);
-        var titleText = Obj<Text>("galrarenText", canvas);
-        titleText.text = "Galraren";
-        Set(tm, "galrarenText", titleText);
 
         // The fade covers the screen only from GameStart on.
         var fadeImage = Obj<Image>("fadeImage", canvas);
@@ -66,7 +64,7 @@ public static partial class Scenes
         guard.SetActive(false);
         Set(tm, "buttonGuard", guard);
 
-        // circleImage, circleEffect, logoImage and the soundSettingsImage sprites.
+        // galrarenText, circleImage, circleEffect, logoImage and the soundSettingsImage sprites.
         Fill(tm, canvas);
     }
 }

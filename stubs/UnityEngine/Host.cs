@@ -332,13 +332,21 @@ namespace UnityEngine
             return objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy && (o.GetComponent<Button>()?.enabled ?? o.GetComponent<EventTrigger>() != null));
         }
 
-        /// <summary>Clicks the active button of that name; false (and a line) when there is none.</summary>
+        /// <summary>
+        /// Clicks the active button of that name; false (and a line) when there is none, or when an
+        /// active Graphic that takes taps lies over it (a mask or cover, made as its child).
+        /// </summary>
         public static bool Tap(string name)
         {
             Button button = Active(name)?.GetComponent<Button>();
             if (button == null)
             {
                 Print("no active button " + name);
+                return false;
+            }
+            if (Tree(button.gameObject).Skip(1).Any(o => o.activeInHierarchy && (o.GetComponent<Graphic>()?.isEnabled ?? false) && o.GetComponent<Graphic>().raycastTarget))
+            {
+                Print("masked button " + name);
                 return false;
             }
             Run(button.onClick.Invoke);

@@ -42,6 +42,9 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
 
+        /// <summary>Whether it takes taps: over a button (as its child), it takes the button's.</summary>
+        public bool raycastTarget = true;
+
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 

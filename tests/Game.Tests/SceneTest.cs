@@ -25,6 +25,9 @@ public abstract class SceneTest : IDisposable
         Time.timeScale = 1f;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         UnityEngine.Random.InitState(7);
+        GameManager.monsterParading = false;
+        LocalizationManager.CurrentLanguageCode = "en";
+        DarkTonic.MasterAudio.MasterAudio.UnmuteBus("SE");
         Scenes.Register();
     }
 
