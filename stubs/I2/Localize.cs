@@ -1,7 +1,7 @@
 // Stand-in for the Localize component of the "I2 Localization" Unity plug-in (namespace I2.Loc),
 // which no package registry here serves; written from how the start code uses it. It binds the Text
 // on its own GameObject to a term: the Text shows the term in the current language when the
-// component is enabled (and at Start, in case Term was set after it was enabled) and again whenever
+// component is enabled and again whenever
 // LocalizationManager changes the language. A term the source lacks leaves the Text as it is.
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,11 +16,6 @@ namespace I2.Loc
         {
             LocalizationManager.OnLocalizeEvent -= OnLocalize;
             LocalizationManager.OnLocalizeEvent += OnLocalize;
-            OnLocalize();
-        }
-
-        private void Start()
-        {
             OnLocalize();
         }
 

@@ -19,6 +19,10 @@ public abstract class SceneTest : IDisposable
 
     protected SceneTest()
     {
+        // The previous test's scene ends first, so its last frame touches nothing of this test.
+        SceneManager.Register("Empty", () => { });
+        SceneManager.LoadScene("Empty");
+        Host.Frame();
         Console.SetOut(output);
         PlayerPrefs.path = null;
         PlayerPrefs.DeleteAll();
