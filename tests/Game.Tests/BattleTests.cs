@@ -317,8 +317,9 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 20: DebugAutoSummonOFF starts 300 s of auto summon, which summons alone, shows the seconds
-    // left, survives a restart and, cut to 1 s by the same button, ends.
+    // Job 20 and issue 9's fifth mend: DebugAutoSummonOFF starts 300 s of auto summon, which summons
+    // alone, shows the seconds left, survives a restart and, cut to 1 s by the same button, ends:
+    // the flag is cleared, so a released circle stops summoning again.
     [Fact]
     public void TimedAutoSummonSummonsShowsItsSecondsSurvivesARestartAndEnds()
     {
@@ -342,6 +343,11 @@ public class BattleTests : SceneTest
         int summoned = Game.totalsummoned;
         Wait(3f);
         Assert.Equal(summoned, Game.totalsummoned);
+        Host.Down("SummonCircle");
+        Wait(1f);
+        Host.Up("SummonCircle");
+        Wait(3f);
+        Assert.Equal(summoned + 1, Game.totalsummoned);
         AssertNoException();
     }
 }

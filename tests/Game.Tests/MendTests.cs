@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 9: one test for each of the five mends of the scripts; each failed before its mend.</summary>
+/// <summary>Issue 9: a test for each mend of the scripts (the fifth is BattleTests' auto summon test); each failed before its mend.</summary>
 public class MendTests : SceneTest
 {
     // Goblin, fungus, orc, succubus, troll and lich are summoned, five a second under the speed
@@ -89,34 +89,6 @@ public class MendTests : SceneTest
             Assert.Equal(Field.Monsters().OrderBy(m => m.uniqueName), listed);
         }
         Assert.Contains("Menu_Backup02", Output); // monsters left
-        AssertNoException();
-    }
-
-    // 5. The timed auto summon restored from AUTOTIMER summons without the circle held, shows
-    // and saves the seconds left, and at 0 ends: the panel goes and the flag is cleared, so a
-    // released circle stops summoning again.
-    [Fact]
-    public void TimedAutoSummonCountsDownSummonsShowsEndsAndIsRestored()
-    {
-        PlayerPrefs.SetFloat("AUTOTIMER", 2.5f);
-        Load("Main");
-        Assert.NotNull(GameObject.Find("autoSummonCountPanel"));
-        Wait(1.1f);
-        Assert.Equal("1", TextOf("autoSummonTimerText"));
-        Assert.InRange(PlayerPrefs.GetFloat("AUTOTIMER"), 1.2f, 1.4f);
-        Assert.Single(Field.Monsters());
-        Wait(1.6f);
-        Assert.Equal(2, Field.Monsters().Count);
-        Assert.Null(GameObject.Find("autoSummonCountPanel"));
-        Assert.Equal(0f, PlayerPrefs.GetFloat("AUTOTIMER"));
-        Wait(2f);
-        Assert.Equal(2, Field.Monsters().Count);
-
-        Host.Down("SummonCircle");
-        Wait(1f);
-        Host.Up("SummonCircle");
-        Wait(3f);
-        Assert.Equal(3, Field.Monsters().Count);
         AssertNoException();
     }
 }
