@@ -284,7 +284,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour mb = behaviours[i];
