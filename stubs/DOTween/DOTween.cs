@@ -118,19 +118,12 @@ namespace DG.Tweening
             tweens.RemoveAll(t => t.done || t.nested);
         }
 
+        // A callback runs as the engine runs any: an exception is printed and play goes on.
         internal static void Run(TweenCallback callback)
         {
-            if (callback == null)
+            if (callback != null)
             {
-                return;
-            }
-            try
-            {
-                callback();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
+                Host.Run(() => callback());
             }
         }
     }
