@@ -461,6 +461,10 @@ public class CharaDB : MonoBehaviour
             PlayerPrefs.SetInt("GRIMOIRE", grimoireLV);
             SetGrimoire();
             gameManager.uiManager.DisplayGrimoireStatus(grimoireLV, grimoireATK, grimoireRequiredGold);
+            for (int i = 1; i <= 13; i++)
+            {
+                gameManager.uiManager.DisplayMonsterStatus(i - 1, monsterdatabase[i].charaLV, monsterdatabase[i].charaATK, monsterATKRequiredGold[i - 1]);
+            }
             gameManager.uiManager.CheckRequiredGoldGrimoirePanel();
         }
     }

@@ -1114,21 +1114,15 @@ public class GameManager : MonoBehaviour
     {
         heroBoostTimer = 0f;
         heroBoostFlag = true;
-        // Hero slots 1 and 3 to 6 are boosted. Slot 1 uses HealerBehavior, and slot 2, the knight,
-        // has no boost. These components must exist even when the hero is still locked.
-        heroObj[1].GetComponent<HealerBehavior>().BoostStart();
-        heroObj[3].GetComponent<HeroBehavior>().BoostStart();
-        heroObj[4].GetComponent<HeroBehavior>().BoostStart();
-        heroObj[5].GetComponent<HeroBehavior>().BoostStart();
-        heroObj[6].GetComponent<HeroBehavior>().BoostStart();
+        // Hero slots 1 and 3 to 6 are boosted, those unlocked only (a locked hero has not started).
+        // Slot 1 uses HealerBehavior, and slot 2, the knight, has no boost.
+        if (charaDB.heroUnlockState >= 1) heroObj[1].GetComponent<HealerBehavior>().BoostStart();
+        for (int i = 3; i <= charaDB.heroUnlockState; i++) heroObj[i].GetComponent<HeroBehavior>().BoostStart();
     }
     void SummonerSkill6HeroBoostEnd()
     {
-        heroObj[1].GetComponent<HealerBehavior>().BoostEnd();
-        heroObj[3].GetComponent<HeroBehavior>().BoostEnd();
-        heroObj[4].GetComponent<HeroBehavior>().BoostEnd();
-        heroObj[5].GetComponent<HeroBehavior>().BoostEnd();
-        heroObj[6].GetComponent<HeroBehavior>().BoostEnd();
+        if (charaDB.heroUnlockState >= 1) heroObj[1].GetComponent<HealerBehavior>().BoostEnd();
+        for (int i = 3; i <= charaDB.heroUnlockState; i++) heroObj[i].GetComponent<HeroBehavior>().BoostEnd();
     }
     void SummonerPositionReset()
     {

@@ -56,7 +56,7 @@ public static partial class Scenes
         Set(gm, "adfuriInterObj", Obj<AdfurikunMovieInterstitialUtility>("AdfurikunInterstitial").gameObject);
 
         // Heroes stay inactive until GameManager.HeroSetting unlocks them; their behaviours exist
-        // while locked because the hero boost and crit upgrades reach them.
+        // while locked because the crit upgrade reaches them.
         string[] heroNames = { null, "Healer", "Knight", "Warrior", "Hunter", "Wizard", "Assasin" };
         var heroes = new GameObject[7];
         for (int i = 1; i <= 6; i++)
@@ -250,8 +250,11 @@ public static partial class Scenes
             Set(ui, grimoires[i], Btn("SetGrimoire" + value, ui.summonPanel.transform, () => ui.SetGrimoire(value)));
         }
 
-        // The game over panel holds the continue panel (at a final boss) or the restart panel.
+        // The game over panel holds the continue panel (at a final boss) or the restart panel; while
+        // shown it covers the screen. So does the fade (UIManager's guard) while it is enabled.
         var gameover = Panel("gameoverPanel", canvas);
+        Host.Cover(gameover.gameObject);
+        Set(ui, "fadeImage", Host.Cover(Obj<Image>("fadeImage", canvas).gameObject).GetComponent<Image>());
         var restart = Panel("restartPanel", gameover);
         var cont = Panel("continuePanel", gameover);
         foreach (var panel in new[] { restart, cont })
@@ -381,7 +384,7 @@ public static partial class Scenes
         Set(ui, "upgradeMonsterATKMask", masks[5]);
         Fill(ui, summoner, "ugSummonerLVtext", "ugSummonerHPtext", "ugSummonerHPGoldtext", "upgradeSummonerMPMask",
             "upgradeSkillLVText", "upgradeSkillGoldText", "upgradeSkillUnlockGold", "reincarnationLockMask");
-        Fill(ui, grimoire, "grimUpgradeText", "upgradeMonsterUnlockGold");
+        Fill(ui, grimoire, "grimUpgradeText", "upgradeMonsterUnlockGold", "upgradeMonsterLVText", "upgradeMonsterATKText", "upgradeMonsterGoldText");
         Fill(ui, hero, "upgradeSpellLVText", "upgradeSpellValueText", "upgradeSpellGoldText", "upgradeHeroUnlockGold");
         for (int row = 1; row <= 9; row++)
         {

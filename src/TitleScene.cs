@@ -27,9 +27,10 @@ public static partial class Scenes
         languageText.gameObject.AddComponent<Localize>().Term = "Language";
         Set(tm, "languageText", languageText);
 
-        // The fade covers the screen only from GameStart on.
+        // The fade covers the screen, and takes every tap, only from GameStart on.
         var fadeImage = Obj<Image>("fadeImage", canvas);
         fadeImage.enabled = false;
+        Host.Cover(fadeImage.gameObject);
         Set(tm, "fadeImage", fadeImage);
 
         var settings = Panel("settingsPanel", canvas);

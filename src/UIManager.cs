@@ -144,6 +144,15 @@ public class UIManager : MonoBehaviour
 	[SerializeField]
 	Text[] upgradeMonsterUnlockGold = new Text[13];
 
+	[SerializeField]
+	Text[] upgradeMonsterLVText = new Text[13];
+
+	[SerializeField]
+	Text[] upgradeMonsterATKText = new Text[13];
+
+	[SerializeField]
+	Text[] upgradeMonsterGoldText = new Text[13];
+
 	//Upgradeパネル「Stats」パネル 表示用テキスト
 	[SerializeField]
 	Text[] statsText = new Text[8];
@@ -336,6 +345,9 @@ public class UIManager : MonoBehaviour
 			DisplayHeroStatus(i, level, value, charaDB.heroRequiredGold[i]);
 			upgradeHeroUnlockGold[i].text = gameManager.FormatNumberDouble(charaDB.heroUnlockGold[i]);
 		}
+
+		//グリモワール状態を表示
+		DisplayGrimoireStatus(charaDB.grimoireLV, charaDB.grimoireATK, charaDB.grimoireRequiredGold);
 
 		//モンスター状態を表示
 		for (int i = 0; i <= 12; i++)
@@ -1449,6 +1461,13 @@ public class UIManager : MonoBehaviour
 	//召喚(Monster)のステータス表示
 	public void DisplayMonsterStatus(int id, int lv, double atk, double nextgold) //モンスターへの干渉の際
 	{
+		upgradeMonsterLVText[id].text = "LV " + lv.ToString();
+
+		string avalue = gameManager.FormatNumberDouble(atk);
+		upgradeMonsterATKText[id].text = "ATK " + avalue;
+
+		string gvalue = gameManager.FormatNumberDouble(nextgold);
+		upgradeMonsterGoldText[id].text = gvalue; //次のLVまでに必要なゴールド
 	}
 
 	public void CheckRequiredGoldGrimoirePanel()

@@ -4,17 +4,20 @@
 // the one data file Resources/I2Languages.csv shipped with the main code (copied next to the program),
 // read once on first use. Its header is "Key,<Language name>;<code>,..." and each further line is a
 // term followed by its translation in every language (a field holding a comma is double-quoted).
-// The default language is English (code "en").
+// The chosen language is kept in PlayerPrefs ("I2 Language", its code) and the game starts in it;
+// the default language is English (code "en").
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using UnityEngine;
 
 namespace I2.Loc
 {
     public static class LocalizationManager
     {
         private const string DefaultLanguageCode = "en";
+        private const string LanguageKey = "I2 Language";
 
         private static bool loaded;
         private static readonly List<string> languageNames = new List<string>();
@@ -66,6 +69,7 @@ namespace I2.Loc
                 return;
             }
             current = index;
+            PlayerPrefs.SetString(LanguageKey, languageCodes[index]);
             OnLocalizeEvent?.Invoke();
         }
 
@@ -103,7 +107,11 @@ namespace I2.Loc
                 }
                 terms[fields[0]] = texts;
             }
-            current = languageCodes.IndexOf(DefaultLanguageCode);
+            current = languageCodes.IndexOf(PlayerPrefs.GetString(LanguageKey));
+            if (current < 0)
+            {
+                current = languageCodes.IndexOf(DefaultLanguageCode);
+            }
             if (current < 0 && languageNames.Count > 0)
             {
                 current = 0;

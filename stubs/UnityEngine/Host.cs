@@ -31,6 +31,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Pending> invokes = new List<Pending>();
         static readonly List<Pending> destroys = new List<Pending>();
+        static readonly List<GameObject> covers = new List<GameObject>();
         static bool loading;
         internal static string pendingScene;
 
@@ -278,12 +279,12 @@ namespace UnityEngine
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             invokes.RemoveAll(i => i.target.destroyed);
+            covers.RemoveAll(c => c.destroyed);
         }
 
-        /// <summary>One fixed frame: Starts, Updates, Invokes, delayed Destroys, then a scene load.</summary>
-        public static void Frame()
+        /// <summary>Calls the Starts that are due: before a frame's Updates, and before any input reaches a scene.</summary>
+        static void StartDue()
         {
-            Time.deltaTime = FrameTime * Time.timeScale;
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour mb = behaviours[i];
@@ -291,6 +292,13 @@ namespace UnityEngine
                 mb.started = true;
                 Call(mb, "Start");
             }
+        }
+
+        /// <summary>One fixed frame: Starts, Updates, Invokes, delayed Destroys, then a scene load.</summary>
+        public static void Frame()
+        {
+            Time.deltaTime = FrameTime * Time.timeScale;
+            StartDue();
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour mb = behaviours[i];
@@ -332,18 +340,37 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clicks the active button of that name; false (and a line) when there is none, or when an
-        /// active Graphic that takes taps lies over it (a mask or cover, made as its child).
+        /// Makes an object a full-screen cover: while it is active and its Graphic, if it has one, is
+        /// enabled, only the controls inside it take taps.
+        /// </summary>
+        public static GameObject Cover(GameObject go)
+        {
+            covers.Add(go);
+            return go;
+        }
+
+        // True while something lies over o: an active Graphic that takes taps made as its child (a
+        // mask or cover), or a full-screen cover that o is not inside.
+        static bool Covered(GameObject o)
+        {
+            return Tree(o).Skip(1).Any(c => c.activeInHierarchy && (c.GetComponent<Graphic>()?.isEnabled ?? false) && c.GetComponent<Graphic>().raycastTarget)
+                || covers.Any(c => c.activeInHierarchy && (c.GetComponent<Graphic>()?.isEnabled ?? true) && !Tree(c).Contains(o));
+        }
+
+        /// <summary>
+        /// Clicks the active button of that name, once the Starts that are due have run; false (and
+        /// a line) when there is none, or when something lies over it.
         /// </summary>
         public static bool Tap(string name)
         {
+            StartDue();
             Button button = Active(name)?.GetComponent<Button>();
             if (button == null)
             {
                 Print("no active button " + name);
                 return false;
             }
-            if (Tree(button.gameObject).Skip(1).Any(o => o.activeInHierarchy && (o.GetComponent<Graphic>()?.isEnabled ?? false) && o.GetComponent<Graphic>().raycastTarget))
+            if (Covered(button.gameObject))
             {
                 Print("masked button " + name);
                 return false;
@@ -352,7 +379,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Presses a held control.</summary>
+        /// <summary>Presses a held control, once the due Starts have run, unless something lies over it.</summary>
         public static bool Down(string name) { return Point(name, EventTriggerType.PointerDown); }
 
         /// <summary>Releases a held control.</summary>
@@ -360,10 +387,17 @@ namespace UnityEngine
 
         static bool Point(string name, EventTriggerType type)
         {
+            StartDue();
             EventTrigger trigger = Active(name)?.GetComponent<EventTrigger>();
             if (trigger == null)
             {
                 Print("no active control " + name);
+                return false;
+            }
+            // A release reaches the control that was pressed, whatever lies over it now.
+            if (type == EventTriggerType.PointerDown && Covered(trigger.gameObject))
+            {
+                Print("covered control " + name);
                 return false;
             }
             foreach (EventTrigger.Entry entry in trigger.triggers.Where(e => e.eventID == type))
@@ -376,6 +410,7 @@ namespace UnityEngine
         /// <summary>The screen: every active Text as "name: text", then the active buttons.</summary>
         public static string Show()
         {
+            StartDue();
             var screen = new StringBuilder();
             foreach (GameObject o in objects.Where(o => o.activeInHierarchy))
             {

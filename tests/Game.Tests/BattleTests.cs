@@ -212,7 +212,7 @@ public class BattleTests : SceneTest
         Assert.Equal("100", TextOf("summonerHPText"));
         Field.Until(() => GameObject.Find("GameOverRetryButton") != null, 30, "the third death");
         Tap("GameOverRetryButton");
-        Wait(1.1f);
+        Wait(2.1f);
         Assert.Equal("5 - 9", Stage());
         Tap("BossEnterButton");
         Assert.Equal("5 - 10", Stage());
@@ -332,7 +332,7 @@ public class BattleTests : SceneTest
         Assert.InRange(PlayerPrefs.GetFloat("AUTOTIMER"), 296.8f, 297f);
 
         Load("Main");
-        Wait(2f);
+        Wait(1f);
         Assert.Equal("294", TextOf("autoSummonTimerText"));
         Assert.Equal(2, Field.Monsters().Count);
         Tap("DebugButton");

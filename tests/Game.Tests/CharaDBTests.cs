@@ -119,7 +119,7 @@ public class CharaDBTests : SceneTest
         Tap("ReincarnationButton");
         Assert.Equal("+16%", TextOf("goldBonusText"));
         Tap("ReincarnationOKButton");
-        Wait(2f);   // the scene reloads
+        Wait(3f);   // the scene reloads and fades in
         Assert.Equal(16, PlayerPrefs.GetInt("BONUSGOLD"));
         Assert.Equal(16, Game.bonusGoldValue);
         Assert.Equal(1, PlayerPrefs.GetInt("REINCARNATIONS"));

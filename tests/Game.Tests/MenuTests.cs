@@ -74,7 +74,7 @@ public class MenuTests : SceneTest
         PlayerPrefs.SetFloat("MERCHANT", 40f);
         PlayerPrefs.SetInt("PRESENT", 2);
         Load("Main");
-        Wait(10.2f);
+        Wait(9.2f);
         Assert.False(Shown("PresentButtonPushed"));
         Wait(0.4f);
         Assert.True(Shown("PresentButtonPushed"));
@@ -118,7 +118,7 @@ public class MenuTests : SceneTest
         Load("Main");
         Tap("SettingsButton");
         Tap("StatsButton");
-        string[] shown = { "7", "2.50 K", "+20%", "3", "4", "1", "2", "01:02:05" };
+        string[] shown = { "7", "2.50 K", "+20%", "3", "4", "1", "2", "01:02:06" };
         for (int i = 0; i < 8; i++)
         {
             Assert.Equal(shown[i], TextOf("statsText" + i));
@@ -135,7 +135,7 @@ public class MenuTests : SceneTest
     public void StatsOfANewGameCountThisSessionAndCapThePlayTime()
     {
         Load("Main");
-        Wait(65f);
+        Wait(64f);
         Tap("SettingsButton");
         Tap("StatsButton");
         Assert.Equal("1", TextOf("statsText0"));

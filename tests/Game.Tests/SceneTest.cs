@@ -24,13 +24,13 @@ public abstract class SceneTest : IDisposable
         SceneManager.LoadScene("Empty");
         Host.Frame();
         Console.SetOut(output);
+        LocalizationManager.CurrentLanguageCode = "en";
         PlayerPrefs.path = null;
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         UnityEngine.Random.InitState(7);
         GameManager.monsterParading = false;
-        LocalizationManager.CurrentLanguageCode = "en";
         DarkTonic.MasterAudio.MasterAudio.UnmuteBus("SE");
         Scenes.Register();
     }
@@ -41,12 +41,12 @@ public abstract class SceneTest : IDisposable
 
     protected void ClearOutput() { output.GetStringBuilder().Clear(); }
 
-    /// <summary>Loads a scene as SceneManager.LoadScene does, then runs its first frames.</summary>
+    /// <summary>Loads a scene as SceneManager.LoadScene does, then runs its first frames, past the fade in that takes taps.</summary>
     protected void Load(string scene)
     {
         SceneManager.LoadScene(scene);
         Host.Frame();
-        Host.Wait(0.1f);
+        Host.Wait(1.1f);
     }
 
     protected GameManager Game { get { return GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>(); } }

@@ -70,7 +70,7 @@ public class SummonTests : SceneTest
         PlayerPrefs.SetInt("HERO2", 5);
         PlayerPrefs.SetInt("STAGE", 3);
         Load("Main");
-        Wait(5.5f);
+        Wait(4.5f);
         Assert.InRange(int.Parse(TextOf("summonerHPText")), 88, 91);
         Wait(2.5f);
         Assert.Equal("100", TextOf("summonerHPText"));
@@ -97,7 +97,7 @@ public class SummonTests : SceneTest
     [Fact]
     public void SkillButtonsRunTheirGaugesApplyTheirEffectsAndSaveTheirCooldowns()
     {
-        // Heroes unlocked too: the hero boost reaches all six (a locked one's behaviour throws);
+        // Heroes unlocked too: the hero boost reaches all six;
         // a saved wave 10 keeps them repeating wave 9 (leveling mode), away from the stage 5 final boss.
         for (int i = 1; i <= 6; i++)
         {
@@ -110,7 +110,7 @@ public class SummonTests : SceneTest
         Load("Main");
         foreach (string skill in Skills) Assert.NotNull(GameObject.Find(skill));
         foreach (string skill in Skills) Assert.Equal(skill == "ATK Boost", Covered(skill));
-        Wait(30f);
+        Wait(29f);
         Assert.InRange(Child("ATK Boost", "coolDownMask").GetComponent<Image>().fillAmount, 0.49f, 0.51f);
         Wait(30f);
         Assert.False(Covered("ATK Boost"));
@@ -141,7 +141,22 @@ public class SummonTests : SceneTest
         float saved = PlayerPrefs.GetFloat("SKILLTIMER1");   // counting again since its 20 s ended
         Assert.InRange(saved, 30.9f, 31.1f);
         Load("Main");
-        Assert.InRange(Child("ATK Boost", "coolDownMask").GetComponent<Image>().fillAmount, (60f - saved - 0.2f) / 60f, (60f - saved) / 60f);
+        Assert.InRange(Child("ATK Boost", "coolDownMask").GetComponent<Image>().fillAmount, (60f - saved - 1.2f) / 60f, (60f - saved - 1f) / 60f);
+        AssertNoException();
+    }
+
+    // Issue 13: with heroes still locked, the hero boost speeds up, then restores, the unlocked ones.
+    [Fact]
+    public void HeroBoostReachesOnlyTheUnlockedHeroes()
+    {
+        for (int i = 1; i <= 6; i++) PlayerPrefs.SetInt("SKILLUNLOCKED" + i, 1);
+        PlayerPrefs.SetFloat("SKILLTIMER6", 60f);   // ready
+        for (int i = 1; i <= 3; i++) PlayerPrefs.SetInt("HEROUNLOCKED" + i, 1);
+        Load("Main");
+        Tap("Hero Boost");
+        Assert.Equal(1.5f, Find<HeroBehavior>("Warrior").moveTimerCap);
+        Wait(20.1f);   // the boost lasts 20 s
+        Assert.Equal(3f, Find<HeroBehavior>("Warrior").moveTimerCap);
         AssertNoException();
     }
 

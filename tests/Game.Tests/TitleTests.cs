@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,6 +84,36 @@ public class TitleTests : SceneTest
         Assert.Equal("点击开始", TextOf("startText"));
         Assert.Equal("点击开始", ScriptLocalization.Get("TapToStart"));
         AssertNoException();
+    }
+
+    // Issue 13: the chosen language is kept in the PlayerPrefs file; the player starts again in it.
+    [Fact]
+    public void TheChosenLanguageComesBackAfterARestart()
+    {
+        string prefs = Path.GetTempFileName();
+        Play(prefs, "tap LanguageSettingsButton\ntap LanguageButton7\nquit\n");
+        string shown = Play(prefs, "show\nquit\n");
+        File.Delete(prefs);
+        Assert.Contains("startText: タップしてスタート", shown);
+    }
+
+    // Runs the player (stubs/Player) on commands, with PlayerPrefs in the given file.
+    static string Play(string prefs, string commands)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["PLAYERPREFS"] = prefs;
+        using (var player = Process.Start(start))
+        {
+            player.StandardInput.Write(commands);
+            player.StandardInput.Close();
+            string output = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            return output;
+        }
     }
 
     // Job 4: BGButton and SEButton mute music and effects, save BGSTATE/SESTATE and swap their

@@ -173,4 +173,29 @@ public class UpgradeTests : SceneTest
         Assert.Equal(5, Game.monsterList[0].monsStatus.critRate);
         AssertNoException();
     }
+
+    // Issue 13: the monster rows show level, ATK and next price from the start and after each
+    // purchase, the grimoire's too, since its level adds to every monster's ATK.
+    [Fact]
+    public void MonsterAndGrimoireRowsShowTheirLevelAttackAndPrice()
+    {
+        PlayerPrefs.SetInt("MONSTER1ATK", 7);
+        PlayerPrefs.SetInt("GRIMOIRE", 4);
+        PlayerPrefs.SetString("Gold", "1000");
+        Load("Main");
+        Tap("CheckUpgradePanel");
+        Tap("UpgradePanelGrimoireButton2");
+        Assert.Equal("LV 4", TextOf("grimUpgradeText0"));
+        Assert.Equal("ATK 30", TextOf("grimUpgradeText1"));
+        Assert.Equal("415", TextOf("grimUpgradeText2"));
+        Assert.Equal("LV 7", TextOf("upgradeMonsterLVText0"));
+        Assert.Equal("ATK 65", TextOf("upgradeMonsterATKText0"));   // 5 x 7 + 30
+        Assert.Equal("73", TextOf("upgradeMonsterGoldText0"));
+        Tap("UpgradeMonster1");
+        Assert.Equal("LV 8", TextOf("upgradeMonsterLVText0"));
+        Assert.Equal("84", TextOf("upgradeMonsterGoldText0"));
+        Tap("UpgradeGrimoire");
+        Assert.Equal("ATK 80", TextOf("upgradeMonsterATKText0"));   // 5 x 8 + 40
+        AssertNoException();
+    }
 }
