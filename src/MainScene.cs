@@ -254,7 +254,9 @@ public static partial class Scenes
         // shown it covers the screen. So does the fade (UIManager's guard) while it is enabled.
         var gameover = Panel("gameoverPanel", canvas);
         Host.Cover(gameover.gameObject);
-        Set(ui, "fadeImage", Host.Cover(Obj<Image>("fadeImage", canvas).gameObject).GetComponent<Image>());
+        var fadeImage = Obj<Image>("fadeImage", canvas);
+        Host.Cover(fadeImage.gameObject);
+        Set(ui, "fadeImage", fadeImage);
         var restart = Panel("restartPanel", gameover);
         var cont = Panel("continuePanel", gameover);
         foreach (var panel in new[] { restart, cont })

@@ -343,10 +343,9 @@ namespace UnityEngine
         /// Makes an object a full-screen cover: while it is active and its Graphic, if it has one, is
         /// enabled, only the controls inside it take taps.
         /// </summary>
-        public static GameObject Cover(GameObject go)
+        public static void Cover(GameObject go)
         {
             covers.Add(go);
-            return go;
         }
 
         // True while something lies over o: an active Graphic that takes taps made as its child (a
