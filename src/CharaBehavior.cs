@@ -161,9 +161,11 @@ public class CharaBehavior : MonoBehaviour
     void UseAP()
     {
         charaHP -= 1;
-        // Once spent, the unit fades out after 2 seconds and is destroyed 2 seconds later.
+        // Once spent, the unit stops attacking, fades out after 2 seconds and is destroyed 2
+        // seconds later.
         if (charaHP <= 0)
         {
+            CancelInvoke("PDecideTarget");
             Invoke("DisappearMonster", 2f);
         }
     }

@@ -627,8 +627,11 @@ public class EnemyBehavior : MonoBehaviour
             gameManager.totalenemieskilled++;
         }
 
-        // For type 2 and above hpBarGroup was never assigned in CharacterBuild.
-        hpBarGroup.DOFade(0, 0.2f);
+        // Types 2 and above have no hpBarGroup; they use the boss HP panel.
+        if (charaType < 2)
+        {
+            hpBarGroup.DOFade(0, 0.2f);
+        }
         Destroy(this.gameObject, 2f);
     }
 

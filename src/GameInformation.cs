@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -21,8 +22,8 @@ public class GameInformation : MonoBehaviour
     public static void SaveGold(double value)
     {
         // Gold is stored as a string because PlayerPrefs has no double setter, so values larger
-        // than int are kept.
-        PlayerPrefs.SetString("Gold", value.ToString());
+        // than int are kept. The invariant culture keeps the text the same on every device.
+        PlayerPrefs.SetString("Gold", value.ToString(CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -37,9 +38,9 @@ public class GameInformation : MonoBehaviour
             tempString = "0";
         }
         
-        // Parse uses the current culture, as ToString does when saving, so the saved text depends
-        // on the device's number format.
-        double tempInt = double.Parse(tempString);
+        // Parse uses the invariant culture, as ToString does when saving, so a change of the
+        // device's number format does not change the amount read back.
+        double tempInt = double.Parse(tempString, CultureInfo.InvariantCulture);
         return tempInt;
     }
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using DarkTonic.MasterAudio;
 
@@ -1821,6 +1822,7 @@ public class GameManager : MonoBehaviour
         else if(heroid == 2)
         {
             knightDEF = charaDB.herodatabase[2].heroValue;
+            knightAnimator = heroObj[2].GetComponent<Animator>();
         }
         else if(heroid >= 3)
         {
@@ -1841,9 +1843,9 @@ public class GameManager : MonoBehaviour
         {
             totalGoldString = 0.ToString();
         }
-        double totalGoldDouble = double.Parse(totalGoldString);
+        double totalGoldDouble = double.Parse(totalGoldString, CultureInfo.InvariantCulture);
         totalGoldDouble = totalGoldDouble + totalGoldearnd;
-        PlayerPrefs.SetString("TOTALGOLD", totalGoldDouble.ToString());
+        PlayerPrefs.SetString("TOTALGOLD", totalGoldDouble.ToString(CultureInfo.InvariantCulture));
         totalGoldearnd = 0;
 
         int totalSummonNum = PlayerPrefs.GetInt("TOTALSUMMON");

@@ -103,6 +103,11 @@ public class TrollBehavior : MonoBehaviour
 
     private void Skill1()
     {
+        // The last enemy may have been removed during the 0.4 second delay.
+        if (monsterStatus.gameManager.enemyList.Count == 0)
+        {
+            return;
+        }
         skill1Flag = false;
         double atk = monsterStatus.atk + monsterStatus.enchantedATK;
         monsterStatus.gameManager.PlayerAttackCalculation(atk, monsterStatus.critRate, monsterStatus.lv);

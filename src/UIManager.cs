@@ -4,6 +4,7 @@ using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
+using System.Globalization;
 
 public class UIManager : MonoBehaviour
 {
@@ -613,6 +614,7 @@ public class UIManager : MonoBehaviour
 		// its intro slide and circle glow.
 		if (showingUpgradePanel == true)
 		{
+			AllButtonOff();
 			HideUpgradePanel();
 			if (showingMagicPanel == true)
 			{
@@ -1817,7 +1819,7 @@ public class UIManager : MonoBehaviour
 			totalGold = 0.ToString();
 		}
 
-		double value = double.Parse(totalGold);
+		double value = double.Parse(totalGold, CultureInfo.InvariantCulture);
 
 		statsText[1].text = gameManager.FormatNumberDouble(value);
 

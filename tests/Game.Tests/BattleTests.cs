@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -186,6 +187,24 @@ public class BattleTests : SceneTest
         Wait(1.1f);
         Assert.NotNull(GameObject.Find("GameStart"));
         AssertNoException();
+    }
+
+    // Job 6: gold is saved and read back in one number format, whatever the device's is.
+    [Fact]
+    public void GoldKeepsItsAmountWhenTheDeviceNumberFormatChanges()
+    {
+        PlayerPrefs.SetString("Gold", "1.5E+16"); // saved where 1.5 is written with a point
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Load("Main");
+            Assert.Equal(1.5e16, Game.newGold);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = device;
+        }
     }
 
     // Job 8: dying at a final boss offers continue for gold or by video; a retry resumes at wave 9
