@@ -195,7 +195,10 @@ public class BattleTests : SceneTest
     {
         PlayerPrefs.SetString("Gold", "1.5E+16"); // saved where 1.5 is written with a point
         CultureInfo device = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone(); // as de-DE writes numbers
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
         try
         {
             Load("Main");
