@@ -76,7 +76,7 @@ public class BattleTests : SceneTest
 {
     static string Stage() { return TextOf("stageWaveText"); }
 
-    // Job 6: the wave's enemy, gold for a kill, the next wave, the boss and its gem, the next stage,
+    // The wave's enemy, gold for a kill, the next wave, the boss and its gem, the next stage,
     // saved and resumed; every fifth stage's wave 10 is the final-boss sequence.
     [Fact]
     public void WavesPayGoldThenTheBossRaisesTheStageSavedAndResumed()
@@ -125,7 +125,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 6: boss 123's followers leave with it, 147 attacks through its shadow without a lunge, 151
+    // Boss 123's followers leave with it, 147 attacks through its shadow without a lunge, 151
     // arrives with every status flag set, so a goblin attacks instead of blinding it. (Their arrival
     // is CharaDBTests'.)
     [Fact]
@@ -160,7 +160,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 8: at 0 HP the game over panel offers retry (a reload; the fourth shows an interstitial)
+    // At 0 HP the game over panel offers retry (a reload; the fourth shows an interstitial)
     // and quit to Title. (The knight's DEF is SummonTests'.)
     [Fact]
     public void GameOverRetriesWithAnAdEveryFourthAndQuitsToTitle()
@@ -189,7 +189,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 6: gold is saved and read back in one number format, whatever the device's is.
+    // Gold is saved and read back in one number format, whatever the device's is.
     [Fact]
     public void GoldKeepsItsAmountWhenTheDeviceNumberFormatChanges()
     {
@@ -210,7 +210,7 @@ public class BattleTests : SceneTest
         }
     }
 
-    // Job 8: dying at a final boss offers continue for gold or by video; a retry resumes at wave 9
+    // Dying at a final boss offers continue for gold or by video; a retry resumes at wave 9
     // in leveling mode with the boss button.
     [Fact]
     public void FinalBossDeathContinuesForGoldOrVideoAndRetryResumesAtTheBossButton()
@@ -241,7 +241,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 17: after 70 s of day the sky, stars and clouds take the night colours, 70 s later the
+    // After 70 s of day the sky, stars and clouds take the night colours, 70 s later the
     // day's; clouds drift left and new ones come.
     [Fact]
     public void NightAndDayTakeTurnsEvery70SecondsAndCloudsDrift()
@@ -266,7 +266,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 19: the debug panel's gold, gem, stage, reset and ad buttons.
+    // The debug panel's gold, gem, stage, reset and ad buttons.
     [Fact]
     public void DebugPanelSetsGoldGemAndStageResetsAndShowsAds()
     {
@@ -307,7 +307,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 19: pause and time stop hold the battle, day and night come at once, the merchant comes.
+    // Pause and time stop hold the battle, day and night come at once, the merchant comes.
     [Fact]
     public void DebugPanelPausesStopsTimeTurnsDayAndNightAndCallsTheMerchant()
     {
@@ -339,7 +339,7 @@ public class BattleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 20 and issue 9's fifth mend: DebugAutoSummonOFF starts 300 s of auto summon, which summons
+    // DebugAutoSummonOFF starts 300 s of auto summon, which summons
     // alone, shows the seconds left, survives a restart and, cut to 1 s by the same button, ends:
     // the flag is cleared, so a released circle stops summoning again.
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: CharaDB's enemy rules, saved levels, the reincarnation reset (job 13) and the monster skills.</summary>
+/// <summary>CharaDB's enemy rules, saved levels, the reincarnation reset and the monster skills.</summary>
 public class CharaDBTests : SceneTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 12: taps reach a scene in Unity's frame order, and full-screen covers take them.</summary>
+/// <summary>Taps reach a scene in Unity's frame order, and full-screen covers take them.</summary>
 public class InputTests : SceneTest
 {
     // The first taps come right after the scene is built: its Starts run before they reach it.

@@ -1,14 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battle scene's menus: shop (job 14), merchant (15), stats (16), settings (18).</summary>
+/// <summary>The battle scene's menus: shop, merchant, stats, settings.</summary>
 public class MenuTests : SceneTest
 {
     static bool Shown(string name) { return GameObject.Find(name) != null; }
 
     static double SavedGold() { return double.Parse(PlayerPrefs.GetString("Gold")); }
 
-    // Job 14: the shop pauses play; exchange (1 gem to gold), video gold and gem (reward ad) and
+    // The shop pauses play; exchange (1 gem to gold), video gold and gem (reward ad) and
     // refresh (1 gem: skills ready) pay out.
     [Fact]
     public void ShopSpendsAndGivesGemsAndGold()
@@ -64,7 +64,7 @@ public class MenuTests : SceneTest
         AssertNoException();
     }
 
-    // Job 15: with the peddler boost at 15 s the merchant walks in after 45 s hidden (here 5 s left
+    // With the peddler boost at 15 s the merchant walks in after 45 s hidden (here 5 s left
     // of a saved wait) plus 5.5 s of walking, stays 15 s, comes again, and the third step of the
     // present cycle is a gem; the next step is saved.
     [Fact]
@@ -103,7 +103,7 @@ public class MenuTests : SceneTest
         AssertNoException();
     }
 
-    // Job 16: the stats panel shows the saved totals and the play time as h:m:s.
+    // The stats panel shows the saved totals and the play time as h:m:s.
     [Fact]
     public void StatsShowTheSavedTotals()
     {
@@ -147,7 +147,7 @@ public class MenuTests : SceneTest
         AssertNoException();
     }
 
-    // Job 18: settings in the battle pause play; credits, music and social work there; closing
+    // Settings in the battle pause play; credits, music and social work there; closing
     // resumes play once the fade ends.
     [Fact]
     public void BattleSettingsPauseAndResumeAfterTheFade()

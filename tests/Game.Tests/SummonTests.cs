@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 (summoning), 9 (heroes) and 10 (summoner skills), played through the Main scene.</summary>
+/// <summary>Summoning, heroes and summoner skills, played through the Main scene.</summary>
 public class SummonTests : SceneTest
 {
     static readonly string[] Skills = { "ATK Boost", "Speed Spell", "Gold Rush", "Critical Boost", "Monster Parade", "Hero Boost" };
@@ -145,7 +145,7 @@ public class SummonTests : SceneTest
         AssertNoException();
     }
 
-    // Issue 13: with heroes still locked, the hero boost speeds up, then restores, the unlocked ones.
+    // With heroes still locked, the hero boost speeds up, then restores, the unlocked ones.
     [Fact]
     public void HeroBoostReachesOnlyTheUnlockedHeroes()
     {

@@ -6,14 +6,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Title scene's jobs (1 to 5) and the language source (issue 5).</summary>
+/// <summary>The Title scene's buttons and panels, and the language source.</summary>
 public class TitleTests : SceneTest
 {
     static bool Shown(string name) { return GameObject.Find(name) != null; }
 
     static string SpriteOf(string name) { return Find<Image>(name).sprite.name; }
 
-    // Job 1: GameStart fades out, then loads "Main".
+    // GameStart fades out, then loads "Main".
     [Fact]
     public void GameStartFadesOutAndLoadsMain()
     {
@@ -28,7 +28,7 @@ public class TitleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 2: the settings and credit panels open, and close when their fade completes.
+    // The settings and credit panels open, and close when their fade completes.
     [Fact]
     public void SettingsAndCreditPanelsOpenAndClose()
     {
@@ -45,7 +45,7 @@ public class TitleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 3: the language panel opens and closes; a LanguageButton sets the language by code, a
+    // The language panel opens and closes; a LanguageButton sets the language by code, a
     // bound text shows it and SetLanguage.ApplyLanguage switches the same source by name.
     [Fact]
     public void LanguagePanelSetsTheLanguageOfBoundTexts()
@@ -64,7 +64,7 @@ public class TitleTests : SceneTest
         AssertNoException();
     }
 
-    // Issue 5: a language chosen through the buttons changes a bound text and ScriptLocalization.Get;
+    // A language chosen through the buttons changes a bound text and ScriptLocalization.Get;
     // an unknown language name, and a LanguageButton value outside 1..19 (no such button exists,
     // so only code reaches it), change nothing.
     [Fact]
@@ -86,7 +86,7 @@ public class TitleTests : SceneTest
         AssertNoException();
     }
 
-    // Issue 13: the chosen language is kept in the PlayerPrefs file; the player starts again in it.
+    // The chosen language is kept in the PlayerPrefs file; the player starts again in it.
     [Fact]
     public void TheChosenLanguageComesBackAfterARestart()
     {
@@ -116,7 +116,7 @@ public class TitleTests : SceneTest
         }
     }
 
-    // Job 4: BGButton and SEButton mute music and effects, save BGSTATE/SESTATE and swap their
+    // BGButton and SEButton mute music and effects, save BGSTATE/SESTATE and swap their
     // sprites; Main restores both at start (a new run starts with the SE bus unmuted).
     [Fact]
     public void SoundButtonsToggleAndMainRestoresThem()
@@ -146,7 +146,7 @@ public class TitleTests : SceneTest
         AssertNoException();
     }
 
-    // Job 5: Twitter and Facebook grant 5 gems each and open their pages; RateButton opens the store
+    // Twitter and Facebook grant 5 gems each and open their pages; RateButton opens the store
     // page in both scenes.
     [Fact]
     public void SocialButtonsGrantGemsAndOpenPages()

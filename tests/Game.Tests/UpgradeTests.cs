@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 7 and jobs 11 and 12: the upgrade panel, its purchases with gold and the boosts with gems.</summary>
+/// <summary>The upgrade panel, its purchases with gold and the boosts with gems.</summary>
 public class UpgradeTests : SceneTest
 {
     // Taps a purchase and checks the price was paid (gold, its text and its key) and the key saved.
@@ -174,7 +174,7 @@ public class UpgradeTests : SceneTest
         AssertNoException();
     }
 
-    // Issue 13: the monster rows show level, ATK and next price from the start and after each
+    // The monster rows show level, ATK and next price from the start and after each
     // purchase, the grimoire's too, since its level adds to every monster's ATK.
     [Fact]
     public void MonsterAndGrimoireRowsShowTheirLevelAttackAndPrice()

@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 9: a test for each mend of the scripts (the fifth is BattleTests' auto summon test); each failed before its mend.</summary>
-public class MendTests : SceneTest
+/// <summary>Summoned monsters: the goblin pack, enchant and war cry, the curse and a monster leaving.</summary>
+public class MonsterTests : SceneTest
 {
     // Goblin, fungus, orc, succubus, troll and lich are summoned, five a second under the speed
     // spell, so liches and orcs come early.
@@ -21,7 +21,7 @@ public class MendTests : SceneTest
         Host.Down("SummonCircle");
     }
 
-    // 1. SummonMonster registers each goblin in goblinList: the first to leave (17 s) throws no
+    // SummonMonster registers each goblin in goblinList: the first to leave (17 s) throws no
     // more, and with three goblins each hits for its ATK plus the pack bonus of 2 x 5%.
     [Fact]
     public void GoblinsAreRegisteredForThePackBonusAndLeaveCleanly()
@@ -36,7 +36,7 @@ public class MendTests : SceneTest
         AssertNoException();
     }
 
-    // 2. The lich's enchant and the orc's war cry flag the newest monster without the flag and
+    // The lich's enchant and the orc's war cry flag the newest monster without the flag and
     // add their value to its enchantedATK.
     [Fact]
     public void EnchantAndWarCryFlagAMonsterAndRaiseItsAttack()
@@ -54,7 +54,7 @@ public class MendTests : SceneTest
         AssertNoException();
     }
 
-    // 3. A cursed enemy takes curseValue% (130) of each hit: the liches curse the enemy first,
+    // A cursed enemy takes curseValue% (130) of each hit: the liches curse the enemy first,
     // so every lich hit on it is 550 x 1.3 x 0.95..1.05 or more.
     [Fact]
     public void ACursedEnemyTakesTheCursePercentOfEachHit()
@@ -73,7 +73,7 @@ public class MendTests : SceneTest
         AssertNoException();
     }
 
-    // 4. MonsterStatus.Disappear removes its own entry: harpies (type 7) leave after three attacks,
+    // MonsterStatus.Disappear removes its own entry: harpies (type 7) leave after three attacks,
     // long before the goblins summoned with them, and the list still holds exactly the monsters
     // on the field.
     [Fact]
