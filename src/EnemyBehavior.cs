@@ -255,7 +255,7 @@ public class EnemyBehavior : MonoBehaviour
         if (charaType >= 0)
         {
             // Endless yoyo scale gives a breathing idle motion for all non-negative types.
-            transform.gameObject.transform.DOScaleY(1.02f, 1.5f).SetLoops(-1, LoopType.Yoyo);
+            transform.DOScaleY(1.02f, 1.5f).SetLoops(-1, LoopType.Yoyo);
         }
         
 

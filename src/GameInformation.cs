@@ -40,8 +40,7 @@ public class GameInformation : MonoBehaviour
         
         // Parse uses the invariant culture, as ToString does when saving, so a change of the
         // device's number format does not change the amount read back.
-        double tempInt = double.Parse(tempString, CultureInfo.InvariantCulture);
-        return tempInt;
+        return double.Parse(tempString, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -57,8 +56,7 @@ public class GameInformation : MonoBehaviour
     /// </summary>
     public static int LoadGem()
     {
-        int tempInt = PlayerPrefs.GetInt("Gem");
-        return tempInt;
+        return PlayerPrefs.GetInt("Gem");
     }
 
     /// <summary>
@@ -80,9 +78,7 @@ public class GameInformation : MonoBehaviour
     {
         // 引数に応じてどのデータをロードするかを決める
         string key = "Summoner" + stat;
-        int val = PlayerPrefs.GetInt(key);
-
-        return val;
+        return PlayerPrefs.GetInt(key);
     }
 
     /// <summary>
@@ -103,8 +99,6 @@ public class GameInformation : MonoBehaviour
     public static int LoadMonsterStatus(int id, string stat)
     {
         string key = "MONSTER" + id.ToString() + stat;
-        int val = PlayerPrefs.GetInt(key);
-
-        return val;
+        return PlayerPrefs.GetInt(key);
     }
 }

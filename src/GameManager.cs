@@ -316,7 +316,7 @@ public class GameManager : MonoBehaviour
         // A saved wave of 10, or a saved LEVELING flag, resumes at wave 9 in leveling mode. There
         // the wave counter does not advance, and the boss is entered through the boss button
         // instead.
-        if (currentWave == 10 || PlayerPrefs.GetInt("LEVELING") == 1)
+        if (currentWave == maxWave || PlayerPrefs.GetInt("LEVELING") == 1)
         {
             leveling = true;
             currentWave = 9;
@@ -1091,7 +1091,7 @@ public class GameManager : MonoBehaviour
     {
         goldRushTimer = 0f;
         goldRushFlag = true;
-        goldRushValue = (float)charaDB.skilldatabase[3].skillValue;
+        goldRushValue = charaDB.skilldatabase[3].skillValue;
     }
     void SummonerSkill3GoldRushEnd()
     {
@@ -1272,7 +1272,7 @@ public class GameManager : MonoBehaviour
         PlayerPrefs.SetInt("WAVE", currentWave);
         uiManager.DisplayStageText(stageValue, currentWave);
         // Every fifth stage replaces wave 10 with the final boss instead of a normal enemy.
-        if (stageValue % 5 == 0 && currentWave == 10)
+        if (stageValue % 5 == 0 && currentWave == maxWave)
         {
             StartFinalBoss();
         }
@@ -1841,7 +1841,7 @@ public class GameManager : MonoBehaviour
         // succeeds.
         if (totalGoldString == string.Empty)
         {
-            totalGoldString = 0.ToString();
+            totalGoldString = "0";
         }
         double totalGoldDouble = double.Parse(totalGoldString, CultureInfo.InvariantCulture);
         totalGoldDouble = totalGoldDouble + totalGoldearnd;

@@ -158,7 +158,7 @@ public class MonsterStatus : MonoBehaviour {
         // Name plus unique ID keeps several summons of the same type apart.
         uniqueName = gameManager.charaDB.monsterdatabase[charaID].charaName + uniqueID.ToString();
 
-        this.gameObject.name = (uniqueName);
+        this.gameObject.name = uniqueName;
         lv = gameManager.charaDB.monsterdatabase[charaID].charaLV;
         atk = gameManager.charaDB.monsterdatabase[charaID].charaATK;
         critRate = 3 + gameManager.charaDB.boostCritChance;

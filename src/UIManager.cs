@@ -1613,7 +1613,7 @@ public class UIManager : MonoBehaviour
 		{
 			// The panel appears after 3 s, while the game-over panel is still fading in over its 2
 			// s delay plus 2 s fade.
-			base.Invoke("ShowContinuePanel", 3f);
+			Invoke("ShowContinuePanel", 3f);
 
 			//続けるためのゴールドを設定
 			int stagevalue = gameManager.stageValue;
@@ -1643,7 +1643,7 @@ public class UIManager : MonoBehaviour
 		}
 		else
 		{
-			base.Invoke("ShowRestartPanel", 3f);
+			Invoke("ShowRestartPanel", 3f);
 
 		}
 
@@ -1816,7 +1816,7 @@ public class UIManager : MonoBehaviour
 		// An unsaved total is an empty string. It is replaced with "0" so double.Parse has a
 		// number to read.
 		if (totalGold == string.Empty){
-			totalGold = 0.ToString();
+			totalGold = "0";
 		}
 
 		double value = double.Parse(totalGold, CultureInfo.InvariantCulture);
@@ -1907,7 +1907,7 @@ public class UIManager : MonoBehaviour
 	int GetDigit(int num){
 		// This counts decimal digits: 0 gives 1, 45 gives 2, 100 gives 3. Zero is handled apart
 		// because Log10(0) is not finite.
-		return num == 0 ? 1 : (int)Mathf.Log10((float)num) + 1;
+		return num == 0 ? 1 : (int)Mathf.Log10(num) + 1;
 	}
 
 	public void PresentPanelGoldClose()
@@ -2257,12 +2257,12 @@ public class UIManager : MonoBehaviour
 		int stagevalue = gameManager.stageValue;
 		// The rebirth bonus adds 2% per current stage to the stored bonus. At stage 12 with a
 		// stored 30, it shows +54%.
-		int template = stagevalue * 2 + PlayerPrefs.GetInt("BONUSGOLD");
+		int goldBonus = stagevalue * 2 + PlayerPrefs.GetInt("BONUSGOLD");
 
 		reincarnationPanel.SetActive(true);
-		goldBonusText.text = "+" + template.ToString() + "%";
+		goldBonusText.text = "+" + goldBonus.ToString() + "%";
 
-		int digit = GetDigit(template);
+		int digit = GetDigit(goldBonus);
 
 		// The bonus text is shifted 5 units left per digit. Two digits give x = 102.
 		float value = 112 - 5 * digit;
@@ -2304,8 +2304,8 @@ public class UIManager : MonoBehaviour
 		int stagevalue = gameManager.stageValue;
 		// The new bonus uses gameManager.stageValue, which this method never changes. The STAGE
 		// key is reset only after this, so the bonus still reflects the stage that was reached.
-		int template = stagevalue * 2 + PlayerPrefs.GetInt("BONUSGOLD");
-		PlayerPrefs.SetInt("BONUSGOLD", template);
+		int goldBonus = stagevalue * 2 + PlayerPrefs.GetInt("BONUSGOLD");
+		PlayerPrefs.SetInt("BONUSGOLD", goldBonus);
 
 		//ステージとWAVEを初期化
 		PlayerPrefs.SetInt("STAGE", 1);
@@ -2314,21 +2314,21 @@ public class UIManager : MonoBehaviour
 		//召喚者スキルを初期化
 		for (int i = 1; i <= 6; i++)
 		{
-			string templatekey = "SKILLUNLOCKED" + i.ToString();
-			PlayerPrefs.SetInt(templatekey, 0);
+			string unlockKey = "SKILLUNLOCKED" + i.ToString();
+			PlayerPrefs.SetInt(unlockKey, 0);
 
-			string templateSkill = "SKILL" + i.ToString();
-			GameInformation.SaveSummonerLV(templateSkill, 0);
+			string skillKey = "SKILL" + i.ToString();
+			GameInformation.SaveSummonerLV(skillKey, 0);
 		}
 
 		//ヒーロー状態を初期化
 		for (int i = 1; i <= 6; i++)
 		{
-			string templatekey = "HEROUNLOCKED" + i.ToString();
-			PlayerPrefs.SetInt(templatekey, 0);
+			string unlockKey = "HEROUNLOCKED" + i.ToString();
+			PlayerPrefs.SetInt(unlockKey, 0);
 
-			string templatehero = "HERO" + i.ToString();
-			PlayerPrefs.SetInt(templatehero, 0);
+			string heroKey = "HERO" + i.ToString();
+			PlayerPrefs.SetInt(heroKey, 0);
 		}
 
 		//本を初期化
@@ -2337,8 +2337,8 @@ public class UIManager : MonoBehaviour
 		//召喚モンスター状態を初期化
 		for (int i = 1; i <= 13; i++)
 		{
-			string templatekey = "GRIMUNLOCKED" + i.ToString();
-			PlayerPrefs.SetInt(templatekey, 0);
+			string unlockKey = "GRIMUNLOCKED" + i.ToString();
+			PlayerPrefs.SetInt(unlockKey, 0);
 			GameInformation.SaveMonsterStatus(i, "ATK", 0);
 		}
 
